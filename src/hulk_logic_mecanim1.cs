@@ -257,19 +257,19 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 			Quaternion xyzRotaRagDoll = transform.rotation;
 			chibi.gameObject.SetActive (false);
 			
-			Instantiate (ragDoll, xyzRagDoll, xyzRotaRagDoll);//instantiate ragdoll
+			GameObject ragDollInstance = Instantiate (ragDoll, xyzRagDoll, xyzRotaRagDoll);//instantiate ragdoll
 		
-			Transform mixaHipsJntJr = ragDoll.transform.Find ("mixamorig_Hips");
-			Transform mixaSpineJntJr = ragDoll.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1");
-			Transform mixaHeadJntJr = ragDoll.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1/mixamorig_Spine2/mixamorig_Neck/mixamorig_Head");
-			Transform mixaLArmJntJr = ragDoll.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1/mixamorig_Spine2/mixamorig_LeftShoulder/mixamorig_LeftArm");
-			Transform mixaLForeArmJntJr = ragDoll.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1/mixamorig_Spine2/mixamorig_LeftShoulder/mixamorig_LeftArm/mixamorig_LeftForeArm");
-			Transform mixaRArmJntJr = ragDoll.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1/mixamorig_Spine2/mixamorig_RightShoulder/mixamorig_RightArm");
-			Transform mixaRForeArmJntJr = ragDoll.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1/mixamorig_Spine2/mixamorig_RightShoulder/mixamorig_RightArm/mixamorig_RightForeArm");
-			Transform mixaLThighJntJr = ragDoll.transform.Find ("mixamorig_Hips/mixamorig_LeftUpLeg");
-			Transform mixaLLegJntJr = ragDoll.transform.Find ("mixamorig_Hips/mixamorig_LeftUpLeg/mixamorig_LeftLeg");
-			Transform mixaRThighJntJr = ragDoll.transform.Find ("mixamorig_Hips/mixamorig_RightUpLeg");
-			Transform mixaRLegJntJr = ragDoll.transform.Find ("mixamorig_Hips/mixamorig_RightUpLeg/mixamorig_RightLeg");
+			Transform mixaHipsJntJr = ragDollInstance.transform.Find ("mixamorig_Hips");
+			Transform mixaSpineJntJr = ragDollInstance.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1");
+			Transform mixaHeadJntJr = ragDollInstance.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1/mixamorig_Spine2/mixamorig_Neck/mixamorig_Head");
+			Transform mixaLArmJntJr = ragDollInstance.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1/mixamorig_Spine2/mixamorig_LeftShoulder/mixamorig_LeftArm");
+			Transform mixaLForeArmJntJr = ragDollInstance.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1/mixamorig_Spine2/mixamorig_LeftShoulder/mixamorig_LeftArm/mixamorig_LeftForeArm");
+			Transform mixaRArmJntJr = ragDollInstance.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1/mixamorig_Spine2/mixamorig_RightShoulder/mixamorig_RightArm");
+			Transform mixaRForeArmJntJr = ragDollInstance.transform.Find ("mixamorig_Hips/mixamorig_Spine/mixamorig_Spine1/mixamorig_Spine2/mixamorig_RightShoulder/mixamorig_RightArm/mixamorig_RightForeArm");
+			Transform mixaLThighJntJr = ragDollInstance.transform.Find ("mixamorig_Hips/mixamorig_LeftUpLeg");
+			Transform mixaLLegJntJr = ragDollInstance.transform.Find ("mixamorig_Hips/mixamorig_LeftUpLeg/mixamorig_LeftLeg");
+			Transform mixaRThighJntJr = ragDollInstance.transform.Find ("mixamorig_Hips/mixamorig_RightUpLeg");
+			Transform mixaRLegJntJr = ragDollInstance.transform.Find ("mixamorig_Hips/mixamorig_RightUpLeg/mixamorig_RightLeg");
 
 			//pass char body to ragdoll
 			mixaHipsJntJr.localRotation = forRagdollHipRot;
