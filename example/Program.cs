@@ -16,7 +16,6 @@ public static class Program
             return 2;
         }
         Scene scene = Scene.Build(args[0]);
-        string ragDollCopy = scene.ragDoll.name + "(Clone)";
         CultureInfo invariant = CultureInfo.InvariantCulture;
         string line;
         for (int lineNumber = 1; (line = input.ReadLine()) != null; lineNumber++)
@@ -45,8 +44,8 @@ public static class Program
                 "bikeSpeed={7:0.0} reverse={8} crashed={9} ragdoll={10} mesh={11} angles=({12:0},{13:0},{14:0}) gaze={15}",
                 scene.time, scene.animator.GetFloat("lean"), scene.animator.GetFloat("moveAlong"), scene.animator.GetFloat("reverseSpeed"),
                 scene.animator.GetLayerWeight(2), scene.animator.GetLayerWeight(3), scene.animator.speed,
-                pro_bike5.bikeSpeed, pro_bike5.isReverseOn, scene.bike.crashed, GameObject.Find(ragDollCopy) != null,
-                scene.rider.transform.Find(scene.meshName).gameObject.activeSelf, angles.x, angles.y, angles.z, gazeAtPoi ? "poi01" : "camPoint"));
+                pro_bike5.bikeSpeed, pro_bike5.isReverseOn, scene.bike.crashed, scene.ragDollCopy != null,
+                scene.meshShown, angles.x, angles.y, angles.z, gazeAtPoi ? "poi01" : "camPoint"));
         }
         return 0;
     }

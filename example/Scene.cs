@@ -33,6 +33,9 @@ public class Scene
     public Transform fakeCharPhysJoint;
     public float time;
 
+    public GameObject ragDollCopy => GameObject.Find(ragDoll.name + "(Clone)");
+    public bool meshShown => rider.transform.Find(meshName).gameObject.activeSelf;
+
     // rider: "captain" or "hulk"
     public static Scene Build(string rider)
     {
