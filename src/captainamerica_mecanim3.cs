@@ -180,7 +180,7 @@ public class captainamerica_mecanim3 : MonoBehaviour
             createRagDoll();
 
         // Look at Point of Interest
-        if (poi01.gameObject != null && distanceToPoi > Vector3.Distance(transform.position, poi01.transform.position))
+        if (poi01 != null && distanceToPoi > Vector3.Distance(transform.position, poi01.transform.position))
             lookPoint = poi01;
         else
             lookPoint = camPoint;
@@ -190,6 +190,9 @@ public class captainamerica_mecanim3 : MonoBehaviour
         {
             reverseSpeed = 0;
             myAnimator.SetFloat("reverseSpeed", reverseSpeed);
+            // Out of reverse, layer 2 and playback speed go back to normal at low speed too.
+            myAnimator.SetLayerWeight(2, 0);
+            myAnimator.speed = 1;
             // localEulerAngles reads back in 0..360, so a tilt of -10..0 degrees shows up as
             // 350..360 and both ends must be tested.
             if ((bikeRideOn.transform.localEulerAngles.z <= 10 || bikeRideOn.transform.localEulerAngles.z >= 350) &&
@@ -245,11 +248,13 @@ public class captainamerica_mecanim3 : MonoBehaviour
             if (!(bikerLeanAngle <= 0))
             {                                                                  // when angle is greater than 0
                 bikerLeanAngle = bikerLeanAngle -= 6 * Time.deltaTime;       // reduces the angle
+                if (bikerLeanAngle < 0) bikerLeanAngle = 0;
                 myAnimator.SetFloat("lean", bikerLeanAngle);                    // defines this animator variable as the angle
             }
             if (!(bikerLeanAngle >= 0))                                                  // when angle is less than 0
             {
                 bikerLeanAngle = bikerLeanAngle += 6 * Time.deltaTime;       // increases the angle
+                if (bikerLeanAngle > 0) bikerLeanAngle = 0;
                 myAnimator.SetFloat("lean", bikerLeanAngle);                    // defines this animator variable as the angle
             }
         }
@@ -258,11 +263,13 @@ public class captainamerica_mecanim3 : MonoBehaviour
             if (!(bikerMoveAlong <= 0))
             {                                                                  // when angle is greater than 0
                 bikerMoveAlong = bikerMoveAlong -= 2 * Time.deltaTime;       // reduces the angle
+                if (bikerMoveAlong < 0) bikerMoveAlong = 0;
                 myAnimator.SetFloat("moveAlong", bikerMoveAlong);                    // defines this animator variable as the angle
             }
             if (!(bikerMoveAlong >= 0))                                                  // when angle is less than 0
             {
                 bikerMoveAlong = bikerMoveAlong += 2 * Time.deltaTime;       // increases the angle
+                if (bikerMoveAlong > 0) bikerMoveAlong = 0;
                 myAnimator.SetFloat("moveAlong", bikerMoveAlong);                    // defines this animator variable as the angle
             }
         }

@@ -148,7 +148,7 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 
 		// The rider looks at the point of interest only while it is closer than distanceToPoi;
 		// otherwise the rider looks at the camera point.
-		if ((poi01.gameObject != null) && distanceToPoi > Vector3.Distance (transform.position, poi01.transform.position)) {
+		if ((poi01 != null) && distanceToPoi > Vector3.Distance (transform.position, poi01.transform.position)) {
 			lookPoint = poi01;
 		}else{
 			lookPoint = camPoint;
@@ -157,6 +157,9 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 		if((Mathf.Round(bikeRideOn.GetComponent<Rigidbody>().velocity.magnitude * 3.6f*10)*0.1f <= 15) && !pro_bike5.isReverseOn){
 			reverseSpeed = 0;
 			myAnimator.SetFloat("reverseSpeed",reverseSpeed);
+			// Out of reverse, layer 2 and playback speed go back to normal at low speed too.
+			myAnimator.SetLayerWeight(2,0f);
+			myAnimator.speed = 1;
 
 			// Euler angles read 0..360, so 10..350 on z or x means the bike is rolled or pitched
 			// more than 10 degrees; layer 3 then keeps its previous weight.
@@ -197,25 +200,29 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 	}
 
 	public void bikerComeback () {
-		// The lean only returns toward 0 when neither steering nor weight shift is held. The step
-		// is not clamped, so the value can end up within one step of 0 on either side.
+		// The lean only returns toward 0 when neither steering nor weight shift is held. Each step
+		// stops at 0, so the rider comes back exactly to centre.
 		if((outsideControls.Horizontal == 0) && (outsideControls.HorizontalMassShift == 0)){
 			if(bikerLeanAngle > 0){
 				bikerLeanAngle = bikerLeanAngle -= 6 * Time.deltaTime;
+				if(bikerLeanAngle < 0) bikerLeanAngle = 0;
 				myAnimator.SetFloat("lean",bikerLeanAngle);
 			}
 			if(bikerLeanAngle < 0){
 				bikerLeanAngle = bikerLeanAngle += 6 * Time.deltaTime;
+				if(bikerLeanAngle > 0) bikerLeanAngle = 0;
 				myAnimator.SetFloat("lean",bikerLeanAngle);
 			}
 		}
 		if((outsideControls.Vertical == 0) && (outsideControls.VerticalMassShift == 0)){
 			if(bikerMoveAlong > 0){
 				bikerMoveAlong = bikerMoveAlong -= 2 * Time.deltaTime;
+				if(bikerMoveAlong < 0) bikerMoveAlong = 0;
 				myAnimator.SetFloat("moveAlong",bikerMoveAlong);
 			}
 			if(bikerMoveAlong < 0){
 				bikerMoveAlong = bikerMoveAlong += 2 * Time.deltaTime;
+				if(bikerMoveAlong > 0) bikerMoveAlong = 0;
 				myAnimator.SetFloat("moveAlong",bikerMoveAlong);
 			}
 		}

@@ -46,8 +46,8 @@ public class RiderTests
         Scene scene = Scene.Build(rider);
         scene.Step(30, -1, 1, 0, 0, false, 0, 0, 0);
         scene.Step(60, 0, 0, 0, 0, false, 0, 0, 0);
-        Assert.InRange(scene.animator.GetFloat("lean"), -0.101f, 0.101f);
-        Assert.InRange(scene.animator.GetFloat("moveAlong"), -0.034f, 0.034f);
+        Assert.Equal(0f, scene.animator.GetFloat("lean"));
+        Assert.Equal(0f, scene.animator.GetFloat("moveAlong"));
     }
 
     [Theory, InlineData("captain"), InlineData("hulk")]
@@ -84,8 +84,10 @@ public class RiderTests
 
         scene = Scene.Build(rider);
         scene.script.IK_leftHandTarget = null;
+        scene.script.poi01 = null;
         scene.Step(1, 0, 0, 0, 0, false, 0, 0, 0);
         Assert.Equal(0f, scene.animator.GetIKPositionWeight(AvatarIKGoal.LeftHand));
+        Assert.Equal(scene.camPoint.position, scene.animator.lookAtPosition);
     }
 
     [Theory, InlineData("captain"), InlineData("hulk")]
@@ -115,8 +117,12 @@ public class RiderTests
         Assert.Equal(0f, scene.animator.GetLayerWeight(3));
         Assert.Equal(1.2f, scene.animator.GetFloat("reverseSpeed"), 4);
         Assert.Equal(1f, scene.animator.speed);
+        scene.Step(1, 0, -1, 0, 0, false, 0, 0, 0);
+        Assert.Equal(0f, scene.animator.speed);                          // stopped in reverse
         scene.Step(1, 0, 1, 0, 0, false, 0, 0, 0);
         Assert.False(pro_bike5.isReverseOn);
+        Assert.Equal(0f, scene.animator.GetLayerWeight(2));
+        Assert.Equal(1f, scene.animator.speed);
     }
 
     [Theory, InlineData("captain"), InlineData("hulk")]
