@@ -25,12 +25,12 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 
 	public void Start () {
 		ctrlHub = GameObject.Find ("gameScenario");
-		outsideControls = (controlHub)ctrlHub.GetComponent (typeof(controlHub));
-		myAnimator = (Animator)GetComponent(typeof(Animator));
+		outsideControls = ctrlHub.GetComponent<controlHub> ();
+		myAnimator = GetComponent<Animator>();
 		lookPoint = camPoint;
-		bikeStatusCrashed = (pro_bike5)bikeRideOn.GetComponent (typeof(pro_bike5));
+		bikeStatusCrashed = bikeRideOn.GetComponent<pro_bike5> ();
 		// Layer 2 holds the reverse pose. It stays off until reverse is used at 15 km/h or less.
-		myAnimator.SetLayerWeight (2, (float)0);
+		myAnimator.SetLayerWeight (2, 0);
 	}
 
 	public void OnAnimatorIK(int layerIndex){
@@ -180,7 +180,7 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 			// The upright branch above is skipped while reverse is on, so this value is still 0
 			// and layer 3 is turned off.
 			myAnimator.SetLayerWeight(3,paramBikeVerticlePatchForRiding);
-			myAnimator.SetLayerWeight(2,(float)1);
+			myAnimator.SetLayerWeight(2,1);
 
 			reverseSpeed = pro_bike5.bikeSpeed/3;
 			myAnimator.SetFloat("reverseSpeed",reverseSpeed);

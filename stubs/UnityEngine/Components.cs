@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's API, which is not rebuilt here: it holds only the members that
 // the rider scripts and the example call. Positions and rotations are stored as set, with no
 // parent-child maths; the Animator records what it is told so that it can be read back.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,7 +12,6 @@ namespace UnityEngine
         public override string name => gameObject.name;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
     }
 
     public class MonoBehaviour : Component

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's API, which is not rebuilt here: it holds only the members that
 // the rider scripts and the example call. The scene is one static list of game objects.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -72,7 +71,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
 
         public T AddComponent<T>() where T : Component, new()
         {
