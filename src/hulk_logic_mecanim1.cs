@@ -59,20 +59,14 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 			// The rider copies the joint's pitch, yaw and roll each frame. With no joint, Update
 			// returns here, so the animator parameters, restart and crash handling all stop.
 			if (fakeCharPhysJoint != null) {
-				//ilos
-				float fakePitch = fakeCharPhysJoint.localEulerAngles.x;
 				Vector3 processChar1 = transform.localEulerAngles;
-				float charPitch = (processChar1.x = fakePitch);
+				processChar1.x = fakeCharPhysJoint.localEulerAngles.x;
 				transform.localEulerAngles = processChar1;
-				// irpy
-				float fakeRpy = fakeCharPhysJoint.localEulerAngles.y;
 				Vector3 processChar2 = transform.localEulerAngles;
-				float charRpy = (processChar2.y = fakeRpy);
+				processChar2.y = fakeCharPhysJoint.localEulerAngles.y;
 				transform.localEulerAngles = processChar2; // need process in update
-				// ishift
-				float fakeShift = fakeCharPhysJoint.localEulerAngles.z;
 				Vector3 processChar3 = transform.localEulerAngles;
-				float charShift = (processChar3.z = fakeShift);
+				processChar3.z = fakeCharPhysJoint.localEulerAngles.z;
 				transform.localEulerAngles = processChar3; // need process in update
 			} else { return; }
 
@@ -153,7 +147,6 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 		}else{
 			lookPoint = camPoint;
 		}
-		//ilook
 		if((Mathf.Round(bikeRideOn.GetComponent<Rigidbody>().velocity.magnitude * 3.6f*10)*0.1f <= 15) && !pro_bike5.isReverseOn){
 			reverseSpeed = 0;
 			myAnimator.SetFloat("reverseSpeed",reverseSpeed);
