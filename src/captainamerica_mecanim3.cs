@@ -247,13 +247,13 @@ public class captainamerica_mecanim3 : MonoBehaviour
         {
             if (!(bikerLeanAngle <= 0))
             {                                                                  // when angle is greater than 0
-                bikerLeanAngle = bikerLeanAngle -= 6 * Time.deltaTime;       // reduces the angle
+                bikerLeanAngle -= 6 * Time.deltaTime;       // reduces the angle
                 if (bikerLeanAngle < 0) bikerLeanAngle = 0;
                 myAnimator.SetFloat("lean", bikerLeanAngle);                    // defines this animator variable as the angle
             }
             if (!(bikerLeanAngle >= 0))                                                  // when angle is less than 0
             {
-                bikerLeanAngle = bikerLeanAngle += 6 * Time.deltaTime;       // increases the angle
+                bikerLeanAngle += 6 * Time.deltaTime;       // increases the angle
                 if (bikerLeanAngle > 0) bikerLeanAngle = 0;
                 myAnimator.SetFloat("lean", bikerLeanAngle);                    // defines this animator variable as the angle
             }
@@ -262,13 +262,13 @@ public class captainamerica_mecanim3 : MonoBehaviour
         {
             if (!(bikerMoveAlong <= 0))
             {                                                                  // when angle is greater than 0
-                bikerMoveAlong = bikerMoveAlong -= 2 * Time.deltaTime;       // reduces the angle
+                bikerMoveAlong -= 2 * Time.deltaTime;       // reduces the angle
                 if (bikerMoveAlong < 0) bikerMoveAlong = 0;
                 myAnimator.SetFloat("moveAlong", bikerMoveAlong);                    // defines this animator variable as the angle
             }
             if (!(bikerMoveAlong >= 0))                                                  // when angle is less than 0
             {
-                bikerMoveAlong = bikerMoveAlong += 2 * Time.deltaTime;       // increases the angle
+                bikerMoveAlong += 2 * Time.deltaTime;       // increases the angle
                 if (bikerMoveAlong > 0) bikerMoveAlong = 0;
                 myAnimator.SetFloat("moveAlong", bikerMoveAlong);                    // defines this animator variable as the angle
             }

@@ -74,25 +74,25 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 		if ((outsideControls.Horizontal < 0) && (bikerLeanAngle > -1)) {
 			// Moves at 8 units per second, so a full lean from 0 to -1 takes 0.125 s. It is
 			// clamped to the stick value, so a half stick stops at -0.5.
-			bikerLeanAngle = bikerLeanAngle -= 8 * Time.deltaTime;
+			bikerLeanAngle -= 8 * Time.deltaTime;
 			if (bikerLeanAngle < outsideControls.Horizontal) bikerLeanAngle = outsideControls.Horizontal;
 			myAnimator.SetFloat ("lean", bikerLeanAngle);
 		} 
 		
 		if ((outsideControls.Horizontal > 0) && (bikerLeanAngle < 1)) {
-			bikerLeanAngle = bikerLeanAngle += 8 * Time.deltaTime;
+			bikerLeanAngle += 8 * Time.deltaTime;
 			if (bikerLeanAngle > outsideControls.Horizontal) bikerLeanAngle = outsideControls.Horizontal;
 			myAnimator.SetFloat ("lean", bikerLeanAngle);
 		}
 		
 		if ((outsideControls.Vertical > 0) && (bikerMoveAlong < 1)) {
-			bikerMoveAlong = bikerMoveAlong += 3 * Time.deltaTime;
+			bikerMoveAlong += 3 * Time.deltaTime;
 			if (bikerMoveAlong > outsideControls.Vertical) bikerMoveAlong = outsideControls.Vertical;
 			myAnimator.SetFloat ("moveAlong", bikerMoveAlong);
 		}
 		
 		if ((outsideControls.Vertical < 0) && (bikerMoveAlong > -1)) {
-			bikerMoveAlong = bikerMoveAlong -= 3 * Time.deltaTime;
+			bikerMoveAlong -= 3 * Time.deltaTime;
 			if (bikerMoveAlong < outsideControls.Vertical) bikerMoveAlong = outsideControls.Vertical;
 			myAnimator.SetFloat ("moveAlong", bikerMoveAlong);
 		}
@@ -102,22 +102,22 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 		if((outsideControls.HorizontalMassShift < 0) && (bikerLeanAngle > -1)){
 			// Weight shift uses its own slower rate of 6 per second on the same lean parameter.
 			// When both inputs are active in one frame, both steps apply.
-			bikerLeanAngle = bikerLeanAngle -= 6 * Time.deltaTime;
+			bikerLeanAngle -= 6 * Time.deltaTime;
 			if(bikerLeanAngle < outsideControls.HorizontalMassShift) bikerLeanAngle = outsideControls.HorizontalMassShift;
 			myAnimator.SetFloat("lean",bikerLeanAngle);
 		}
 		if((outsideControls.HorizontalMassShift > 0) && (bikerLeanAngle < 1)){
-			bikerLeanAngle = bikerLeanAngle += 6 * Time.deltaTime;
+			bikerLeanAngle += 6 * Time.deltaTime;
 			if(bikerLeanAngle > outsideControls.HorizontalMassShift) bikerLeanAngle = outsideControls.HorizontalMassShift;
 			myAnimator.SetFloat("lean",bikerLeanAngle);
 		}
 		if((outsideControls.VerticalMassShift > 0) && (bikerMoveAlong < 1)){
-			bikerMoveAlong = bikerMoveAlong += 3 * Time.deltaTime;
+			bikerMoveAlong += 3 * Time.deltaTime;
 			if(bikerMoveAlong > outsideControls.VerticalMassShift) bikerMoveAlong = outsideControls.VerticalMassShift;
 			myAnimator.SetFloat("moveAlong",bikerMoveAlong);
 		}
 		if((outsideControls.VerticalMassShift < 0) && (bikerMoveAlong > -1)){
-			bikerMoveAlong = bikerMoveAlong -= 3 * Time.deltaTime;
+			bikerMoveAlong -= 3 * Time.deltaTime;
 			if(bikerMoveAlong < outsideControls.VerticalMassShift) bikerMoveAlong = outsideControls.VerticalMassShift;
 			myAnimator.SetFloat("moveAlong",bikerMoveAlong);
 		}
@@ -197,24 +197,24 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 		// stops at 0, so the rider comes back exactly to centre.
 		if((outsideControls.Horizontal == 0) && (outsideControls.HorizontalMassShift == 0)){
 			if(bikerLeanAngle > 0){
-				bikerLeanAngle = bikerLeanAngle -= 6 * Time.deltaTime;
+				bikerLeanAngle -= 6 * Time.deltaTime;
 				if(bikerLeanAngle < 0) bikerLeanAngle = 0;
 				myAnimator.SetFloat("lean",bikerLeanAngle);
 			}
 			if(bikerLeanAngle < 0){
-				bikerLeanAngle = bikerLeanAngle += 6 * Time.deltaTime;
+				bikerLeanAngle += 6 * Time.deltaTime;
 				if(bikerLeanAngle > 0) bikerLeanAngle = 0;
 				myAnimator.SetFloat("lean",bikerLeanAngle);
 			}
 		}
 		if((outsideControls.Vertical == 0) && (outsideControls.VerticalMassShift == 0)){
 			if(bikerMoveAlong > 0){
-				bikerMoveAlong = bikerMoveAlong -= 2 * Time.deltaTime;
+				bikerMoveAlong -= 2 * Time.deltaTime;
 				if(bikerMoveAlong < 0) bikerMoveAlong = 0;
 				myAnimator.SetFloat("moveAlong",bikerMoveAlong);
 			}
 			if(bikerMoveAlong < 0){
-				bikerMoveAlong = bikerMoveAlong += 2 * Time.deltaTime;
+				bikerMoveAlong += 2 * Time.deltaTime;
 				if(bikerMoveAlong > 0) bikerMoveAlong = 0;
 				myAnimator.SetFloat("moveAlong",bikerMoveAlong);
 			}
