@@ -54,7 +54,7 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 
 	public void Update () {
 		// Reset every frame. Only the upright low-speed branch sets it above 0.
-		float paramBikeVerticlePatchForRiding = 0;
+		float backLayerWgt = 0;
 
 			// The rider copies the joint's pitch, yaw and roll each frame. With no joint, Update
 			// returns here, so the animator parameters, restart and crash handling all stop.
@@ -127,8 +127,8 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 			// restart to find and remove it.
 			GameObject ragDollDead = GameObject.Find ("char_ragDoll(Clone)");
 			Destroy (ragDollDead);
-			Transform charDear = transform.Find ("Object");
-			charDear.gameObject.SetActive (true);
+			Transform charMesh = transform.Find ("Object");
+			charMesh.gameObject.SetActive (true);
 			// Clearing the flag lets the next crash spawn a new ragdoll.
 			ragdollLaunched = false;
 		}
@@ -164,15 +164,15 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 				// Speed in km/h rounded to one decimal; weight falls linearly from 1 at standstill
 				// to 0 at 15 km/h. Example: 2.5 m/s gives 9.0 km/h and a weight of (15-9)/15 =
 				// 0.4.
-				paramBikeVerticlePatchForRiding = (15-(Mathf.Round(bikeRideOn.GetComponent<Rigidbody>().velocity.magnitude * 3.6f*10)*0.1f))/15;
-				myAnimator.SetLayerWeight(3,paramBikeVerticlePatchForRiding);
+				backLayerWgt = (15-(Mathf.Round(bikeRideOn.GetComponent<Rigidbody>().velocity.magnitude * 3.6f*10)*0.1f))/15;
+				myAnimator.SetLayerWeight(3,backLayerWgt);
 			}
 
 		}
 		if((Mathf.Round(bikeRideOn.GetComponent<Rigidbody>().velocity.magnitude * 3.6f*10)*0.1f <= 15) && pro_bike5.isReverseOn){
 			// The upright branch above is skipped while reverse is on, so this value is still 0
 			// and layer 3 is turned off.
-			myAnimator.SetLayerWeight(3,paramBikeVerticlePatchForRiding);
+			myAnimator.SetLayerWeight(3,backLayerWgt);
 			myAnimator.SetLayerWeight(2,1);
 
 			reverseSpeed = pro_bike5.bikeSpeed/3;
@@ -185,7 +185,7 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 			reverseSpeed = 0;
 			myAnimator.SetFloat("reverseSpeed",reverseSpeed);
 			// Above 15 km/h the upright branch is skipped, so this is 0 and layer 3 is off.
-			myAnimator.SetLayerWeight(3,paramBikeVerticlePatchForRiding);
+			myAnimator.SetLayerWeight(3,backLayerWgt);
 			myAnimator.SetLayerWeight(2,0f);
 
 			myAnimator.speed = 1;
@@ -252,10 +252,10 @@ public class hulk_logic_mecanim1 : MonoBehaviour {
 			Quaternion forRagdollRLegRot = mixaRLeg.transform.localRotation;
 
 		
-			Transform chibi = transform.Find ("Object"); //hide character
+			Transform charMesh = transform.Find ("Object"); //hide character
 			Vector3 xyzRagDoll = transform.position;
 			Quaternion xyzRotaRagDoll = transform.rotation;
-			chibi.gameObject.SetActive (false);
+			charMesh.gameObject.SetActive (false);
 			
 			GameObject ragDollInstance = Instantiate (ragDoll, xyzRagDoll, xyzRotaRagDoll);//instantiate ragdoll
 		
