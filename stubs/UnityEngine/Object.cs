@@ -71,7 +71,6 @@ namespace UnityEngine
             return default;
         }
 
-
         public T AddComponent<T>() where T : Component, new()
         {
             T component = new T { gameObject = this };
